@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using ElvoNex.Resourcen;
-using ElvoNex.GlobaleDefinitionen.Basis.Backend.Basis;
 
 namespace ElvoNex.Datenzugriff
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using ElvoNex.GlobaleDefinitionen.Druck.Backend.Datenzugriff;
 
 namespace ElvoNex.Datenzugriff
 {

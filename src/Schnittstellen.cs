@@ -206,4 +206,95 @@ namespace ElvoNex.Datenzugriff
         LieferscheineParameter ErstelleFuer(ServerParameter serverParameter, int druckAuftragsNummer);
            
     }
+
+    /// <summary>
+    /// Lesen, Speichern und Löschen der Elemente einer Tabelle.
+    /// </summary>
+    public interface IDatenMapper<T> : IMitAbfragenAusfuehrern
+    {
+        ObservableCollection<T> HoleAlle(ServerParameter parameter);
+
+        ObservableCollection<T> HoleKurzliste(ServerParameter parameter);
+
+        ObservableCollection<T> HoleAlleFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+
+        ObservableCollection<T> HoleAlleFuerFilterListenVerarbeitung(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+
+        void Speichere(ServerParameter parameter, T element);
+
+        void SpeichereListe(ServerParameter parameter, IList<T> element);
+
+        void Loesche(ServerParameter parameter, T element);
+
+        /// <summary>
+        /// Meldungen der letzten Prüfung oder der letzten fehlgeschlagenen Abfrage.
+        /// </summary>
+        FehlerObjekt AktuelleFehlermeldungen { get; set; }
+
+        void LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+
+        void InitialisiereMapper(IDbZugriff dbZugriff);
+    }
+
+    public interface IMitAbfragenAusfuehrern
+    {
+        IAbfragenAusfuehrer Abfragen { get; set; }
+    }
+
+    public interface IDatenMapperZurSuche<T>
+    {
+        ObservableCollection<T> HoleSuchergebnis(ServerParameter parameter, string suchText, int maximaleAnzahlTreffer, string filter = "");
+    }
+
+    public interface IDaeeMapper : IDatenMapper<Daee>
+    {
+    }
+
+    public interface IDaleMapper : IDatenMapper<Dale>
+    {
+    }
+
+    public interface IDsvbMapper : IDatenMapper<Dsvb>
+    {
+    }
+
+    public interface IEtikettDruckDatenMapper : IDatenMapper<EtikettDruckDaten>
+    {
+    }
+
+    public interface IDruckLayoutMapper : IDatenMapper<DruckLayout>, IDatenMapperZurSuche<DruckLayout>
+    {
+    }
+
+    /// <summary>
+    /// Führt Statements über einen Datenbankzugriff aus; jeder Aufruf öffnet und schließt seine
+    /// eigene Verbindung.
+    /// </summary>
+    public interface IAbfragenAusfuehrer
+    {
+        IDataParameter ErzeugeParameter(string name, object wert);
+
+        int FuehreStatementAus(ServerParameter serverParameter, string sqlStatement, IDataParameter[] parameter, CommandType commandType = CommandType.Text);
+
+        object ErmittleWertAusStatement(ServerParameter serverParameter, string sqlStatement, IDataParameter[] parameter, CommandType commandType);
+
+        /// <summary>
+        /// Der Reader schließt seine Verbindung, wenn er geschlossen wird.
+        /// </summary>
+        IDataReader ErstelleReader(ServerParameter serverParameter, string sqlStatement, IDataParameter[] parameter, CommandType commandType);
+
+        IDataReader ErstelleReader(ServerParameter serverParameter, string sqlStatement, Dictionary<string, object> parameter);
+
+        T ErmittleWert<T>(IDataRecord datensatz, string feldname);
+    }
+
+    /// <summary>
+    /// Der Datenbankzugriff, den der Aufrufer übergibt.
+    /// </summary>
+    public interface IDbZugriff
+    {
+        IDbConnection ErstelleVerbindung(ServerParameter serverParameter);
+
+        IDataParameter ErzeugeParameter(string name, object wert);
+    }
 }
