@@ -22,6 +22,8 @@ namespace ElvoNex.Datenzugriff
     /// </summary>
     protected override void _DefiniereZusaetzlicheSqlStatements()
     {
+      _SqlSelectKurzliste = @"SELECT dauf_mandant FROM dbo.dauf WHERE dauf_mandant = @Mandant";
+
       // Only status, error text and editor fields change. Print server, job number and creation
       // date stay as they are.
       _SqlAktualisiereStatusFuerFilter = "UPDATE dauf SET dauf_status = @DaufStatus, dauf_fehler = @DaufFehler, "+
