@@ -1,5 +1,6 @@
 // Stand-in for SQL Server: a command that adapts the T-SQL of the library's statements to SQLite
 // when it runs, and runs the stand-in's stored procedures.
+using System;
 using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -96,6 +97,12 @@ namespace SqlServerErsatz
             }
 
             sql = Regex.Replace(sql, @"\s*WITH\s*\(\s*NOLOCK\s*\)", string.Empty, _Optionen);
+
+            // SQL Server lehnt eine leere IN-Liste ab, SQLite nicht.
+            if (Regex.IsMatch(sql, @"\bIN\s*\(\s*\)", _Optionen))
+            {
+                throw new InvalidOperationException("Falsche Syntax in der Nähe von ')': leere IN-Liste.");
+            }
 
             // Tabellenvariable eines Tabellentyps und ihr Füllen aus einer Prozedur.
             sql = Regex.Replace(sql, @"\bDECLARE\s+@(\w+)\s+(\w+)", "DROP TABLE IF EXISTS temp.$1; CREATE TEMP TABLE $1 AS SELECT * FROM $2 WHERE 0;", _Optionen);
