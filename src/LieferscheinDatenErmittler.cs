@@ -86,7 +86,7 @@ namespace ElvoNex.Datenzugriff
             // A size already on the note (same PosRef) has its quantity added rather than
             // appearing twice; for example 2 and 3 pieces give one entry of 5.
             var groesse = neuerLieferschein.Groessen.First();
-            var existierendeGroesse = lieferschein.Groessen.FirstOrDefault(x => x.PosRef == neuerLieferschein.PosRef);
+            var existierendeGroesse = lieferschein.Groessen.FirstOrDefault(x => x.PosRef == groesse.PosRef);
             if (existierendeGroesse == null)
             {
                 lieferschein.Groessen.Add(groesse);
