@@ -124,11 +124,8 @@ namespace SqlServerErsatz
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", _Optionen);
             sql = Regex.Replace(sql, @"\bSCOPE_IDENTITY\(\)", "CASE WHEN changes() > 0 THEN last_insert_rowid() END", _Optionen);
 
-            var liefertBit = Regex.IsMatch(sql, @"\bCAST\((.+?)\s+AS\s+BIT\)", _Optionen);
-            sql = Regex.Replace(sql, @"\bCAST\((.+?)\s+AS\s+BIT\)", "(($1) <> 0)", _Optionen);
-
-            _Befehl.CommandText = sql;
-            return liefertBit;
+            _Befehl.CommandText = Regex.Replace(sql, @"\bCAST\((.+?)\s+AS\s+BIT\)", "(($1) <> 0)", _Optionen);
+            return _Befehl.CommandText != sql;
         }
     }
 }
