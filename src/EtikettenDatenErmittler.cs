@@ -188,7 +188,7 @@ SELECT anr, fili, fili_kurz, matchcode, KeyAgru, ausfuehrung, groesse, groesse_u
                        Vk_mond_fili = _ErmittleWert<decimal>(datensatz, "vk_mond_fili"),
                        Vk_mond_fili2 = _ErmittleWert<decimal>(datensatz, "vk_mond_fili2"),
                        BarDaten = _ErmittleWert<string>(datensatz, "barDaten"),
-                       Code25int = _ErmittleWert<string>(datensatz, "barDaten"),
+                       Code25int = _ErmittleWert<string>(datensatz, "code25int"),
                        FremdEan = _ErmittleWert<string>(datensatz, "fremdEan"),
                        Mand_kurz = _ErmittleWert<string>(datensatz, "Mand_kurz"),
                        Vk_soll = _ErmittleWert<decimal>(datensatz, "vk_soll"),

@@ -93,9 +93,9 @@ namespace ElvoNex.Datenzugriff
             }
             else
             {
-                // Only Menge is summed here; MengeOffen of the existing size keeps its first
-                // value.
+                // Menge and MengeOffen are both summed.
                 existierendeGroesse.Menge += groesse.Menge;
+                existierendeGroesse.MengeOffen += groesse.MengeOffen;
             }
 
             // Note totals are recomputed from all sizes after every merge, so they always match

@@ -21,7 +21,8 @@ namespace Backend.Tests
             var statement = ermittler.LiesSelectStatement()
                                      .Replace("<<PlatzhalterFeldListe>>", ", agru_anr, agru_libez, aaus_farbe, aaus_eigenschaft1, aaus_war_eing_dat")
                                      .Replace("<<PlatzhalterJoin>>", string.Empty)
-                                     .Replace("<<PlatzhalterOrderBy>>", "ORDER BY anr DESC, pos_ref");
+                                     .Replace("<<PlatzhalterOrderBy>>", "ORDER BY anr DESC, pos_ref")
+                                     .Replace(" barDaten, code25int,", " 'BAR-0815' AS barDaten, 'C25-4711' AS code25int,");
 
             var ergebnis = ermittler.Execute(_Sp, _Parameter, statement);
 
@@ -30,6 +31,7 @@ namespace Backend.Tests
             var etikett = ergebnis.Daten[1];
             Assert.Equal(new object[] { 5001, 89.95m, 99.95m, (decimal?)47.60m, "4711", "L-100", "R1-01" },
                          new object[] { etikett.Matchcode, etikett.Vk_akt, etikett.Vk_mond, etikett.EBrutto, etikett.Lief_lief, etikett.Bestellnummer, etikett.Lagerplatz });
+            Assert.Equal(new[] { "BAR-0815", "C25-4711" }, new[] { etikett.BarDaten, etikett.Code25int });
             Assert.Equal(new[] { "A-100", "Wanderstiefel Alpin", "braun", "Nubukleder", new DateTime(2026, 11, 2).ToShortDateString() },
                          new[] { etikett.Art.ArtikelNr, etikett.Art.Modell, etikett.Art.Farbe, etikett.Art.Eigenschaft1, etikett.Art.LetzterWareneingang });
         }

@@ -37,7 +37,7 @@ namespace Backend.Tests
             var ergebnis = _Execute(ErsatzDatenbank.LieferscheinStatement);
 
             Assert.False(ergebnis.Buchungsfehler.HatFehler);
-            Assert.Equal(new[] { "A-100 38:3 39:1 4/3", "A-101 40:4 4/3" },
+            Assert.Equal(new[] { "A-100 38:3 39:1 4/4", "A-101 40:4 4/3" },
                          ergebnis.Daten.Select(x => x.LsArtikel + " " + string.Concat(x.Groessen.Select(g => g.Groesse + ":" + g.Menge + " ")) + x.Menge + "/" + x.MengeOffen));
             var lieferschein = ergebnis.Daten[0];
             Assert.Equal(new object[] { "Zentrale", 10, "City", 20, 4711, "anna", "Wanderstiefel Alpin" },
@@ -52,6 +52,7 @@ namespace Backend.Tests
             Assert.Equal(new[] { "A 20 3 G1:6 G2:2 G3:2 10", "B 20 1 G1:2 2", "A 30 1 G1:2 2" },
                          ergebnis.Daten.Select(x => string.Format("{0} {1} {2} {3}{4}", x.LsArtikel, x.AnFiliFili, x.Groessen.Count,
                                                                   string.Concat(x.Groessen.Select(g => g.Groesse + ":" + g.Menge + " ")), x.Menge)));
+            Assert.Equal(new[] { 3, 5 }, new[] { ergebnis.Daten[0].Groessen[0].MengeOffen, ergebnis.Daten[0].MengeOffen });
         }
 
         [Fact]
