@@ -60,21 +60,18 @@ namespace ElvoNex.Datenzugriff
         public ObservableCollection<T> HoleAlle(ServerParameter parameter)
         {
             _PruefeServerParameter(parameter);
-            _Initialisiere();
             return _FuehreSqlStatementAus(parameter, _PasseStatementAn(_SqlSelectAlle));
         }
 
         public ObservableCollection<T> HoleKurzliste(ServerParameter parameter)
         {
             _PruefeServerParameter(parameter);
-            _Initialisiere();
             return _FuehreSqlStatementAus(parameter, _SqlSelectKurzliste);
         }
 
         public ObservableCollection<T> HoleAlleFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
         {
             _PruefeServerParameter(serverParameter);
-            _Initialisiere();
             return _HoleAlleFuerFilter(serverParameter, filterkriterien, _SqlSelectAlle);
         }
 
@@ -90,7 +87,6 @@ namespace ElvoNex.Datenzugriff
         public void Speichere(ServerParameter parameter, T element)
         {
             _PruefeServerParameter(parameter);
-            _Initialisiere();
 
             _SetzeAktuelleFehlermeldungenFuer(element);
             if (AktuelleFehlermeldungen.HatFehler)
@@ -116,7 +112,6 @@ namespace ElvoNex.Datenzugriff
         public void Loesche(ServerParameter parameter, T element)
         {
             _PruefeServerParameter(parameter);
-            _Initialisiere();
             _PruefeSchluesselFelder(element);
             Abfragen.FuehreStatementAus(parameter, _SqlDelete, _ErstelleParameterListeFuerLoeschung(element));
         }
@@ -124,7 +119,6 @@ namespace ElvoNex.Datenzugriff
         public void LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
         {
             _PruefeServerParameter(serverParameter);
-            _Initialisiere();
             _WandleFilterkriterien(serverParameter, filterkriterien);
             var sqlStatement = _PasseStatementAn(_ErgaenzeStatementUmFilter(_SqlDeleteFuerFilter));
             Abfragen.FuehreStatementAus(serverParameter, sqlStatement, _ErstelleParameterliste());
