@@ -127,7 +127,7 @@ UNION
      FROM dbo.djob d
      JOIN dbo.lsbk k ON lsbk_mandant = djob_mandant AND lsbk_djobnr = djob_jobnr
      JOIN dbo.lsbp ON lsbp_mandant = lsbk_mandant AND lsbp_key_lsbk = lsbk_key_lsbk 
-     JOIN dbo.benu ON benu_userid  = lsbk_editor 
+     JOIN dbo.benu ON benu_userid  = d.djob_userid 
      JOIN dbo.fili ON fili_mandant	= djob_mandant AND fili_key_fili = djob_key_fili
      WHERE d.djob_mandant = @Mandant AND 
            d.djob_druck_typ = @DjobdruckTypLs

@@ -30,10 +30,11 @@ INSERT INTO deti VALUES
     (1, 1, 101, 1, 2, 3, 1, 0, '2026-11-15 00:00:00', 3, 59.95, 69.95, 59.95, 49.95, '2026-12-10 08:00:00', '2026-12-10 08:00:00', 25.00, 29.75, 1),
     (1, 3, 102, 1, 2, 4, 1, 0, '2026-11-20 00:00:00', 1, 29.95, NULL, 29.95, NULL, '2026-12-09 07:00:00', '2026-12-09 07:00:00', 12.00, 14.28, 1);
 
--- Delivery notes of job 2 from Zentrale to City; A-100 size 38 stands on both headers.
+-- Delivery notes of job 2 from Zentrale to City, edited by anna and bernd; A-100 size 38 stands on
+-- both headers.
 INSERT INTO lsbk VALUES
     (1, 1, 2, 0, 1, 2, 1, '2026-12-01 00:00:00'),
-    (1, 2, 2, 0, 1, 2, 1, '2026-12-02 00:00:00');
+    (1, 2, 2, 0, 2, 2, 1, '2026-12-02 00:00:00');
 INSERT INTO lsbp VALUES
     (1, 1, 100, 1, 1, 'A-100', 2, 2, 99.95, 89.95),
     (1, 1, 100, 1, 2, 'A-100', 1, 1, 99.95, 89.95),
