@@ -305,18 +305,21 @@ LEFT JOIN dbo.dsvb ON dsvr_rechnername = dsvb_rechnername
         }
 
         /// <summary>
-        /// Sets one status on all given jobs; zero affected rows is logged and reported as an
-        /// error, while a partial update (fewer rows than keys) is treated as success.
+        /// Sets one status on all given jobs; an empty key list returns an empty error object, zero
+        /// affected rows is logged and reported as an error, while a partial update (fewer rows
+        /// than keys) is treated as success.
         /// </summary>
         public FehlerObjekt AktualisiereDruckauftraegeStatus(ServerParameter parameter, IList<Int32> druckauftragKeys, DaufStatusEnum druckauftragStatus)
         {
+            if (!druckauftragKeys.Any())
+                return new FehlerObjekt();
+
             var platzhalter = new IDataParameter[]
 {
                 this.Abfragen.ErzeugeParameter("@Mandant", parameter.Mandant ),
                 this.Abfragen.ErzeugeParameter("@NeuerStatus", druckauftragStatus)
 };
-            // The same "IN ()" restriction applies: an empty key list yields invalid SQL here,
-            // since no early return guards it.
+            // An empty key list has returned above, as "IN ()" would be invalid SQL.
             String sqlStatement = _SqlUpdateDruckauftraegeStatus.Replace("<<PlatzhalterJobnrIn>>", string.Join(",", druckauftragKeys));
 
             int rowsAffected = Abfragen.FuehreStatementAus(parameter, sqlStatement, platzhalter, CommandType.Text);

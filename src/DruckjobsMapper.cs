@@ -170,10 +170,13 @@ UNION
         /// <param name="status">Neuer Statuswert</param>
         public Ergebnis SetzeDruckjobStatus(ServerParameter serverParameter, IList<int> listeDjobnummer, int status)
         {
+            if (listeDjobnummer.Count == 0)
+                return Ergebnis.Erfolg();
+
             var parameterliste = _ErstelleParameterListeFuerUpdateDruckjobStatus(serverParameter, status);
 
-            // Job numbers are ints and are joined with commas; an empty list gives "IN ()", which
-            // the database rejects.
+            // Job numbers are ints and are joined with commas; an empty list, which would give
+            // "IN ()", has returned above.
             string statement = _SqlUpdateStatus.Replace("<<PlatzhalterJobnrIn>>", string.Join(",", listeDjobnummer));
             
             int anzahlDSaetzeBetroffen = Abfragen.FuehreStatementAus(serverParameter, statement, parameterliste);
