@@ -117,8 +117,8 @@ namespace ElvoNex.Datenzugriff
                 hashCode = (hashCode * 397) ^ Seitenumbruch.GetHashCode();
                 hashCode = (hashCode * 397) ^ (Sprache != null ? Sprache.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (FeldListeAlsString != null ? FeldListeAlsString.GetHashCode() : 0);
-                // Uses the list's own hash code.
-                hashCode = (hashCode * 397) ^ (FeldListe != null ? FeldListe.GetHashCode() : 0);
+                // Hashes the list's entries, as Equals compares them.
+                hashCode = (hashCode * 397) ^ (FeldListe != null ? string.Join(",", FeldListe).GetHashCode() : 0);
 
                 return hashCode;
             }
