@@ -146,7 +146,7 @@ LEFT JOIN dbo.dsvb ON dsvr_rechnername = dsvb_rechnername
             this.AktuelleFehlermeldungen = new FehlerObjekt();
             // Only @Mandant and @RechnerName are needed, matching the parameters of
             // _SqlSelectDruckauftrag.
-            IDataParameter[] parameter = this._ErstelleParameterFuerAktualisiereRetoureNachDemDrucken(serverParameter, rechnerName);
+            IDataParameter[] parameter = this._ErstelleParameterFuerHoleDruckauftrag(serverParameter, rechnerName);
             ObservableCollection<Druckauftrag> resultat = _FuehreSqlStatementAus(serverParameter, parameter, this._SqlSelectDruckauftrag);
             if (resultat == null || !resultat.Any())
                 return null;
@@ -226,7 +226,7 @@ LEFT JOIN dbo.dsvb ON dsvr_rechnername = dsvb_rechnername
             this.Abfragen.FuehreStatementAus(serverParameter, sqlStatement, platzhalter, CommandType.Text);
         }
 
-        private IDataParameter[] _ErstelleParameterFuerAktualisiereRetoureNachDemDrucken(ServerParameter serverParameter, String rechnerName)
+        private IDataParameter[] _ErstelleParameterFuerHoleDruckauftrag(ServerParameter serverParameter, String rechnerName)
         {
             return new IDataParameter[]
             {

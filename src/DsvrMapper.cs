@@ -15,7 +15,7 @@ namespace ElvoNex.Datenzugriff
     {
                
         private string _SqlDeleteWennNichtInDaufReferenziert;
-        private string _SqLSelectDistinctListe;
+        private string _SqlSelectDistinctListe;
 
 
         protected override void _DefiniereZusaetzlicheSqlStatements()
@@ -27,7 +27,7 @@ namespace ElvoNex.Datenzugriff
             // the same Mandant points to, so an assignment still used by a print job is never
             // deleted here.
             _SqlDeleteWennNichtInDaufReferenziert = @"DELETE a FROM dsvr a LEFT JOIN dauf b ON dsvr_mandant = dauf_mandant AND dsvr_key_dsvr = dauf_key_dsvr WHERE dsvr_mandant = @Mandant AND dauf_key_dauf IS NULL";
-            _SqLSelectDistinctListe = @"Select distinct dsvr_rechnername from dbo.dsvr Where dsvr_mandant = @Mandant";
+            _SqlSelectDistinctListe = @"Select distinct dsvr_rechnername from dbo.dsvr Where dsvr_mandant = @Mandant";
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace ElvoNex.Datenzugriff
         {
             _PruefeServerParameter(serverParameter);
             
-            ObservableCollection<Dsvr> drucker = this._FuehreSqlStatementAus(serverParameter,  _SqLSelectDistinctListe);
+            ObservableCollection<Dsvr> drucker = this._FuehreSqlStatementAus(serverParameter,  _SqlSelectDistinctListe);
             return drucker;
         }
 

@@ -51,20 +51,20 @@ SELECT anr, fili, fili_kurz, matchcode, KeyAgru, ausfuehrung, groesse, groesse_u
         /// </summary>
         public EtikettenDatenErmittler()
         {
-            _InitialiereListe();
+            _InitialisiereListen();
         }
 
         public EtikettenDatenErmittler(IAbfragenAusfuehrer abfragenAusfuehrer)
             : base(abfragenAusfuehrer)
         {
-            _InitialiereListe();
+            _InitialisiereListen();
         }
 
         /// <summary>
         /// Replaces both lists with fresh copies on every call, so changes made by a caller are
         /// lost if it runs again.
         /// </summary>
-        private void _InitialiereListe()
+        private void _InitialisiereListen()
         {
             Feldliste = new List<string>
                         {
@@ -128,7 +128,7 @@ SELECT anr, fili, fili_kurz, matchcode, KeyAgru, ausfuehrung, groesse, groesse_u
             return _EtikettenSelect;
         }
 
-        #region Overrides of SpAusfuehrerBasis<EtikettenParameter,EtikettenErgebnis>
+        #region Overrides of SpAusfuehrerMitErgebnis<Etikettendaten,EtikettenParameter,EtikettenErgebnis>
 
         protected override void _SetzeSpAufruf()
         {

@@ -16,7 +16,7 @@ namespace ElvoNex.Datenzugriff
         /// is "19,35".
         /// </summary>
         private const int _SortierkriterienFuerArtikelnr = 19;
-        private const int _SortierkriterienFuerGrosse = 35;
+        private const int _SortierkriterienFuerGroesse = 35;
         private string _SqlSelectParameterFuerEinenAuftrag;
 
         #region Overrides of DatenMapper<EtikettenParameter>
@@ -94,7 +94,7 @@ SELECT dauf_jobnr,
 
             if(string.IsNullOrWhiteSpace(sortierungAlsString))
             {
-                return string.Format("{0},{1}", _SortierkriterienFuerArtikelnr, _SortierkriterienFuerGrosse);
+                return string.Format("{0},{1}", _SortierkriterienFuerArtikelnr, _SortierkriterienFuerGroesse);
             }
 
             return sortierungAlsString;

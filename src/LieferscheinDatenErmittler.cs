@@ -63,7 +63,7 @@ namespace ElvoNex.Datenzugriff
         private void _FuegeLieferscheinDatenHinzu(IDataRecord reader, IList<LieferscheinDaten> ergebnisliste)
         {
             var neuerLieferschein = this.ErzeugeUndAktualisiereDatenObjektAus(reader);
-            var existierendeLieferscheine = _ErmittleExistierenderLieferscheine(ergebnisliste, neuerLieferschein);
+            var existierendeLieferscheine = _ErmittleExistierendeLieferscheine(ergebnisliste, neuerLieferschein);
 
             if (existierendeLieferscheine == null || !existierendeLieferscheine.Any())
             {
@@ -108,7 +108,7 @@ namespace ElvoNex.Datenzugriff
         /// Notes match when article, target branch, source branch and both article keys are equal;
         /// PosRef is not part of the key, so different sizes of one article share a note.
         /// </summary>
-        private List<LieferscheinDaten> _ErmittleExistierenderLieferscheine(IEnumerable<LieferscheinDaten> ergebnisliste, LieferscheinDaten neuerLieferschein)
+        private List<LieferscheinDaten> _ErmittleExistierendeLieferscheine(IEnumerable<LieferscheinDaten> ergebnisliste, LieferscheinDaten neuerLieferschein)
         {
             return ergebnisliste.Where(
                 x =>
