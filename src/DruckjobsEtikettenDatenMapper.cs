@@ -146,8 +146,8 @@ namespace ElvoNex.Datenzugriff
             var filterliste = new List<Filterkriterium>();
             filterliste.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Keiner, Operator.Gleich, "dauf_mandant", serverParameter.Mandant));
             filterliste.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Keiner, Operator.Gleich, "dauf_jobnr", jobNr));
-            // Status 0 counts as open, the same value the job list uses for open print orders.
-            filterliste.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Keiner, Operator.Gleich, "dauf_status", 0));
+            // Status Offen is the same value the job list uses for open print orders.
+            filterliste.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Keiner, Operator.Gleich, "dauf_status", (int)DaufStatusEnum.Offen));
             const string SqlPruefeAufOffeneDruckjobs = @"SELECT dauf_key_dauf FROM dbo.dauf WHERE dauf_mandant = @Mandant <<PlatzhalterWhere>>";
             // Only the row count is used; the rows are not read as label entries.
             ObservableCollection<DruckjobsEtikettenDaten> listeAller = _HoleAlleFuerFilter(serverParameter, filterliste, SqlPruefeAufOffeneDruckjobs);

@@ -148,7 +148,7 @@ UNION
   ORDER BY d.djob_jobnr DESC";
             
             // Der Status für offene Druckaufträge wird in beide Teilabfragen eingesetzt
-            _SqlSelectAlle = _SqlSelectAlle.Replace("<<PlatzhalterDaufStatusOffen>>", 0.ToString());
+            _SqlSelectAlle = _SqlSelectAlle.Replace("<<PlatzhalterDaufStatusOffen>>", ((int)DaufStatusEnum.Offen).ToString());
 
             // The job numbers are inserted as text, because an IN list cannot take a single
             // parameter.
@@ -264,7 +264,7 @@ UNION
             // filter must not already contain these names.
             Dictionary<string, object> parameters = _FilterWandler.Parameterliste;
             parameters.Add("@DjobdruckTypEt", etikett);
-            parameters.Add("@DjobdruckTypEtSammel", 5);
+            parameters.Add("@DjobdruckTypEtSammel", (int)DjobDrucktypEnum.Sammeletikett);
             parameters.Add("@DjobdruckTypLs", lieferschein);
 
             IList<Druckjobs> liste = new List<Druckjobs>();
