@@ -49,8 +49,7 @@ namespace ElvoNex.Datenzugriff
                 return 0;
             }
 
-            var anzahlDetis = Convert.ToInt32(ergebnis);
-            return anzahlDetis;
+            return Convert.ToInt32(ergebnis);
         }
 
         /// <summary>
@@ -145,7 +144,7 @@ namespace ElvoNex.Datenzugriff
             // column's database type, or the read fails. The nullable columns (deti_mond,
             // deti_soll, deti_redu, EK net/gross) use decimal? so SQL NULL survives the round
             // trip.
-            var deti = new Deti
+            return new Deti
                             {
                                 deti_mandant = this._ErmittleWert<byte>(datensatz, "deti_mandant"),
                                 deti_jobnr = this._ErmittleWert<int>(datensatz, "deti_jobnr"),
@@ -168,7 +167,6 @@ namespace ElvoNex.Datenzugriff
                                 deti_status = this._ErmittleWert<byte>(datensatz, "deti_status"),
                                 Status = ElementStatus.PersistentUnveraendert
                             };
-            return deti;
         }
 
         /// <summary>

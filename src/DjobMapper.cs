@@ -89,8 +89,7 @@ namespace ElvoNex.Datenzugriff
                 return 0;
             }
 
-            var maxDjobNr = Convert.ToInt32(ergebnis);
-            return maxDjobNr;
+            return Convert.ToInt32(ergebnis);
         }
 
         /// <summary>
@@ -281,7 +280,7 @@ namespace ElvoNex.Datenzugriff
         /// <returns>Datenobjekt, das mit den Informationen befüllt ist.</returns>
         public override Djob ErzeugeDatenObjektAus(IDataRecord datensatz)
         {
-            var djob = new Djob {
+            return new Djob {
                                             djob_mandant = this._ErmittleWert<byte>(datensatz, "djob_mandant"),
                                             djob_jobnr = this._ErmittleWert<int>(datensatz, "djob_jobnr"),
                                             djob_userid = this._ErmittleWert<short>(datensatz, "djob_userid"),
@@ -298,7 +297,6 @@ namespace ElvoNex.Datenzugriff
                                             djob_kasse_jobnr = this._ErmittleWert<int>(datensatz, "djob_kasse_JobNr"),
                                             Status = ElementStatus.PersistentUnveraendert
                                         };
-            return djob;
         }
 
         /// <summary>

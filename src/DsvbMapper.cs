@@ -37,15 +37,13 @@ namespace ElvoNex.Datenzugriff
 
         public override Dsvb ErzeugeDatenObjektAus(IDataRecord datensatz)
         {
-            Dsvb dsvb = new Dsvb
+            return new Dsvb
             {
                 dsvb_rechnername = _ErmittleWert<string>(datensatz, "dsvb_rechnername"),
                 dsvb_alias = _ErmittleWert<string>(datensatz, "dsvb_alias"),
                 dsvb_mandant = _ErmittleWert<byte>(datensatz, "dsvb_mandant"),
                 Status = ElementStatus.Verbunden
             };
-
-            return dsvb;
         }
 
         protected override IDataParameter[] _ErstelleParameterListeFuerSpeicherung(Dsvb element)

@@ -55,10 +55,9 @@ namespace ElvoNex.Datenzugriff
             // call.
             AktuelleFehlermeldungen = new FehlerObjekt();
             String sqlStatement = _ErgaenzeStatementUmFilter(_SqlDeleteWennNichtInDaufReferenziert);
-            var Parameterliste = _ErstelleParameterliste();
             return Abfragen.FuehreStatementAus(serverParameter,
                                        _PasseStatementAn(sqlStatement),
-                                       Parameterliste,
+                                       _ErstelleParameterliste(),
                                        CommandType.Text);
         }
 
@@ -70,8 +69,7 @@ namespace ElvoNex.Datenzugriff
         {
             _PruefeServerParameter(serverParameter);
             
-            ObservableCollection<Dsvr> drucker = this._FuehreSqlStatementAus(serverParameter,  _SqlSelectDistinctListe);
-            return drucker;
+            return this._FuehreSqlStatementAus(serverParameter,  _SqlSelectDistinctListe);
         }
 
         protected override void _DefiniereGenerierteSqlStatements()
